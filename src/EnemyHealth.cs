@@ -41,8 +41,9 @@ public class EnemyHealth : MonoBehaviour
         FindObjectOfType<EnemySpawner>().EnemyDestroyed();
 
         // Drop XP and coins
-        DropItems(xpPrefab, xpAmount);
-        DropItems(coinPrefab, coinAmount);
+        PlayerStats playerStats = FindObjectOfType<PlayerStats>(); // Times its drop rates, a fraction giving one more by chance
+        DropItems(xpPrefab, Mathf.FloorToInt(xpAmount * playerStats.xpDropRate + Random.value));
+        DropItems(coinPrefab, Mathf.FloorToInt(coinAmount * playerStats.coinDropRate + Random.value));
 
         Destroy(gameObject); // Destroy the enemy
     }

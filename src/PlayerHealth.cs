@@ -75,6 +75,17 @@ public class PlayerHealth : MonoBehaviour
         {
             StartCoroutine(Die());
         }
+        else
+        {
+            StartCoroutine(BecomeInvincible());
+        }
+    }
+
+    private IEnumerator BecomeInvincible()
+    {
+        isInvincible = true;
+        yield return new WaitForSeconds(invincibilityDuration);
+        isInvincible = false;
     }
 
     private IEnumerator FlashSprite()
@@ -95,7 +106,7 @@ public class PlayerHealth : MonoBehaviour
 
         while (elapsedTime < fadeDuration)
         {
-            elapsedTime += Time.deltaTime;
+            elapsedTime += Time.unscaledDeltaTime; // Time is stopped by the game over
             float t = elapsedTime / fadeDuration;
             if (spriteRenderer != null)
             {

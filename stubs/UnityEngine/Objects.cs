@@ -291,7 +291,7 @@ namespace UnityEngine
             }
         }
 
-        // Moves the bodies, then tells each pair of circles that begin to overlap
+        // Moves the bodies, parts solid circles, and tells each pair of circles that begin to overlap
         static void Physics()
         {
             foreach (Rigidbody2D body in Active<Rigidbody2D>())
@@ -305,10 +305,18 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if (Vector2.Distance(a.center, b.center) >= a.radius + b.radius) continue;
+                    float overlap = a.radius + b.radius - Vector2.Distance(a.center, b.center);
+                    if (overlap <= 0) continue;
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    if (!trigger)
+                    {
+                        // Solid circles push each other apart, half each
+                        Vector3 push = ((Vector3)a.center - b.center).normalized * (overlap / 2);
+                        a.transform.position += push;
+                        b.transform.position -= push;
+                    }
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
-                    bool trigger = a.isTrigger || b.isTrigger;
                     SendAll(a.gameObject, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? b : new Collision2D { gameObject = b.gameObject });
                     SendAll(b.gameObject, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? a : new Collision2D { gameObject = a.gameObject });
                 }
