@@ -57,6 +57,7 @@ public static class Host
                 Input.held.Add(key);
                 Engine.Frame();
                 Input.held.Remove(key);
+                Engine.Frame();
                 break;
             case "mouse":
                 Input.mousePosition = new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0);
