@@ -12,8 +12,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime = 0.02f;
         public static int frameCount;
         internal static double now; // game time in seconds
-
-        public static float time => (float)now;
     }
 
     public enum KeyCode
