@@ -11,6 +11,7 @@ public class BowShooting : MonoBehaviour
     public float spreadAngle = 15f; // Spread angle for multiple arrows
 
     private bool isShooting = false;
+    private IEnumerator shooting; // The running shooting loop, so that release stops it
     private PlayerStats playerStats;
 
     void Start()
@@ -27,13 +28,13 @@ public class BowShooting : MonoBehaviour
         // Start shooting on click
         if (Input.GetMouseButton(0) && !isShooting)
         {
-            StartCoroutine(ShootContinuously());
+            StartCoroutine(shooting = ShootContinuously());
         }
 
         // Stop shooting on mouse release
-        if (Input.GetMouseButtonUp(0))
+        if (Input.GetMouseButtonUp(0) && isShooting)
         {
-            StopCoroutine(ShootContinuously());
+            StopCoroutine(shooting);
             isShooting = false;
         }
     }

@@ -174,22 +174,26 @@ public class GameTests
         BowShooting shooting = Find<BowShooting>();
         Host.Do("mouse 460 300");
         Host.Do("hold Mouse0");
+        Host.Do("wait 1");
+        Host.Do("hold");
+        Host.Do("wait 1");
+        Host.Do("hold Mouse0");
         Host.Do("wait 26");
-        Assert.Equal(2, Count("Arrow"));
+        Assert.Equal(3, Count("Arrow"));
         Host.Do("hold");
         Host.Do("wait 50");
-        Assert.Equal(2, Count("Arrow"));
+        Assert.Equal(3, Count("Arrow"));
         shooting.UpgradeBow();
         shooting.UpgradeBow();
         Host.Do("hold Mouse0");
         Host.Do("wait 1");
-        var angles = SceneManager.objects.Where(g => g.name == "Arrow").Skip(2).Select(g => g.GetComponent<Rigidbody2D>().velocity);
+        var angles = SceneManager.objects.Where(g => g.name == "Arrow").Skip(3).Select(g => g.GetComponent<Rigidbody2D>().velocity);
         Assert.Equal(new[] { -25f, 0f, 25f }, angles.Select(v => (float)System.Math.Round(Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg)));
         Host.Do("hold");
         Host.Do("press Escape");
         Host.Do("hold Mouse0");
         Host.Do("wait 30");
-        Assert.Equal(5, Count("Arrow"));
+        Assert.Equal(6, Count("Arrow"));
     }
 
     [Fact]
