@@ -53,10 +53,10 @@ public class EnemyHealth : MonoBehaviour
         for (int i = 0; i < amount; i++)
         {
             // Calculate a random position within a small radius around the enemy
-            Vector3 randomOffset = transform.position + new Vector3(Random.Range(-0.5f, 0.5f), Random.Range(-0.5f, 0.5f), 0);
+            Vector3 randomPosition = transform.position + new Vector3(Random.Range(-0.5f, 0.5f), Random.Range(-0.5f, 0.5f), 0);
 
             // Instantiate the item at the random position
-            Instantiate(prefab, randomOffset, Quaternion.identity);
+            Instantiate(prefab, randomPosition, Quaternion.identity);
         }
     }
 }
