@@ -34,14 +34,14 @@ public class PlayerStats : MonoBehaviour
         playerHealth.UpdateMaxHealth(amount);
     }
 
-    public void IncreaseXPDropRate(float multiplier)
+    public void IncreaseXPDropRate(float amount)
     {
-        xpDropRate += multiplier;
+        xpDropRate += amount;
     }
 
-    public void IncreaseCoinDropRate(float multiplier)
+    public void IncreaseCoinDropRate(float amount)
     {
-        coinDropRate += multiplier;
+        coinDropRate += amount;
     }
 
     public void LevelUp()
