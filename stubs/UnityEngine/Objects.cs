@@ -222,7 +222,7 @@ namespace UnityEngine
         public static void Frame()
         {
             SceneManager.LoadPending();
-            Time.deltaTime = 0.02f * Time.timeScale;
+            Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
             Time.now += 0.02 * Time.timeScale;
             Time.frameCount++;
             foreach (MonoBehaviour behaviour in Active<MonoBehaviour>().Where(b => !b.started))
