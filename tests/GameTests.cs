@@ -1,4 +1,4 @@
-// One short test a job of ../shared/JOBS.md, through the scenes as example/ builds them, then the rules they rest on.
+// One short test for each thing the game does, through the scenes as example/ builds them, then the rules they rest on.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -16,7 +16,7 @@ public class GameTests
         Engine.Frame();
     }
 
-    // The game with the spawner stopped and its first enemy gone, for the jobs that bring their own
+    // The game with the spawner stopped and its first enemy gone, for the tests that bring their own
     static void PlayAlone()
     {
         Play("MainGame");
@@ -188,7 +188,7 @@ public class GameTests
         Host.Do("hold Mouse0");
         Host.Do("wait 1");
         var angles = SceneManager.objects.Where(g => g.name == "Arrow").Skip(3).Select(g => g.GetComponent<Rigidbody2D>().velocity);
-        Assert.Equal(new[] { -25f, 0f, 25f }, angles.Select(v => (float)System.Math.Round(Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg)));
+        Assert.Equal(new[] { -25f, 0f, 25f }, angles.Select(v => System.MathF.Round(Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg)));
         Host.Do("hold");
         Host.Do("press Escape");
         Host.Do("hold Mouse0");
